@@ -53,10 +53,11 @@ namespace DALSA.SaperaLT.SapClassBasic
 		}
 
 		/// <summary>
-		/// SapManager Constructor.
+		/// SapManager Constructor; attaches the native manager that the native layer hands out.
 		/// </summary>
-		public SapManager()
+		public unsafe SapManager()
 		{
+			SetUnmanagedClass(SapNetDll.SapManager_GetInstance());
 		}
 
 		#region Internal Methods

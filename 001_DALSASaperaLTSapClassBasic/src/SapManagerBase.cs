@@ -273,7 +273,7 @@ namespace DALSA.SaperaLT.SapClassBasic
             }
         }
         /// <summary>
-        /// Return the display mode for status messages.
+        /// Return and set the display mode for status messages.
         /// </summary>
         /// <exception cref="SapLibraryException">Returned when method does it because of some internal library error.</exception>
         public static StatusMode DisplayStatusMode
@@ -292,6 +292,13 @@ namespace DALSA.SaperaLT.SapClassBasic
                     // a value outside the enum comes back as an unnamed StatusMode.
                     return (StatusMode)SapNetDll.SapManagerCommon_GetStatusMode();
                 }
+            }
+            set
+            {
+                // Exception mode is kept on the managed side; the native layer then reports to the
+                // error callback without showing anything.
+                s_IsExceptionStatusMode = (value == StatusMode.Exception);
+                SapNetDll.SapManagerCommon_SetStatusMode(NativeStatusMode(s_IsExceptionStatusMode ? StatusMode.Custom : value));
             }
         }
         /// <summary>
@@ -1310,6 +1317,43 @@ namespace DALSA.SaperaLT.SapClassBasic
         // ------------------------------------------------------
         #region Static constructor...
         static bool s_IsExceptionStatusMode = false;
+
+        /// <summary>
+        /// Hands the native layer the callbacks for errors, the end of a reset and server
+        /// notifications, with every server event type.
+        /// </summary>
+        static unsafe SapManagerBase()
+        {
+            SapNetDll.SapManager_RegisterCallbacks(&ErrorCallback, &FireResetEvent,
+                SapManager.NativeEventType(SapManager.EventType.ServerNew | SapManager.EventType.ServerDisconnected
+                    | SapManager.EventType.ServerConnected | SapManager.EventType.ServerDatabaseFull
+                    | SapManager.EventType.ResourceInfoChanged | SapManager.EventType.ServerFile),
+                &ServerCallback);
+        }
+
+        private static unsafe void ErrorCallback(SapManCallbackInfo* info)
+        {
+            if (s_IsExceptionStatusMode)
+            {
+                FireErrorException(info);
+            }
+            else
+            {
+                FireErrorEvent(info);
+            }
+        }
+
+        private static unsafe void ServerCallback(SapManCallbackInfo* info)
+        {
+            if (SapManager.ManagedEventType(SapNetDll.SapManCallbackInfo_GetServerEvent(info)) == SapManager.EventType.ServerFile)
+            {
+                SapManager.FireServerFileNotifyEvent(info);
+            }
+            else
+            {
+                SapManager.FireServerNotifyEvent(info);
+            }
+        }
         #endregion Static constructor...
 
 
