@@ -18,6 +18,8 @@ internal static unsafe class SapNetDll
     private const int ServerNotFound = 1, ServerNotAccessible = 2, ResourceNotFound = 3, InvalidIndex = 4, FileNotFound = 5;
     private const int Popup = 0, Log = 1, Custom = 3, Event = 4;
     internal const int ServerDisconnected = 2, ServerConnected = 4, ServerFile = 1024;
+    // Kind of servers to detect that asks for GigE Vision cameras alone; any other asks for all.
+    private const int DetectGenCP = 1;
 
     // The library's own buffer sizes where it passes none, terminating zero included.
     private const int ServerNameSize = 30, SerialNumberSize = 20;
@@ -75,7 +77,7 @@ internal static unsafe class SapNetDll
 
     internal static int SapManager_DetectAllServers(int type)
     {
-        SimulatedDevices.Detect();
+        SimulatedDevices.Detect(type == DetectGenCP);
         return TRUE;
     }
 

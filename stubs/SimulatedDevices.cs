@@ -95,9 +95,10 @@ public static class SimulatedDevices
     /// Finds the devices plugged since the last detection: a new one becomes the next server, one
     /// plugged back in gets its server back; each is connected anew.
     /// </summary>
-    internal static void Detect()
+    /// <param name="gigEVisionOnly">Whether to find GigE Vision cameras alone.</param>
+    internal static void Detect(bool gigEVisionOnly = false)
     {
-        foreach (Device device in All.FindAll(d => d.Plugged && !d.Connected))
+        foreach (Device device in All.FindAll(d => d.Plugged && !d.Connected && (!gigEVisionOnly || d.Type == GigEVision)))
         {
             if (device.Index < 0)
             {
@@ -111,6 +112,7 @@ public static class SimulatedDevices
     }
 
     private static int lastConnectionId;
+    private const int GigEVision = 0x00e0;
 
     private static Device Plugged(string serverName)
     {

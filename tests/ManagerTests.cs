@@ -97,9 +97,12 @@ public class ManagerTests : IDisposable
     public void DetectFindsNewDevicesAndUnpluggedServersKeepTheirIndex()
     {
         SimulatedDevices.Plug("Camera_2", (int)SapManager.Server.USB3Vision, "C300", "Top");
+        SimulatedDevices.Plug("Camera_3", (int)SapManager.Server.GigEVision, "C400", "Side");
         Assert.Equal(-1, SapManager.GetServerIndex("Camera_2"));
+        Assert.True(SapManager.DetectAllServers(SapManager.DetectServerType.GenCP));
+        Assert.Equal((-1, 2), (SapManager.GetServerIndex("Camera_2"), SapManager.GetServerIndex("Camera_3")));
         Assert.True(SapManager.DetectAllServers(SapManager.DetectServerType.All));
-        Assert.Equal(2, SapManager.GetServerIndex("Camera_2"));
+        Assert.Equal(3, SapManager.GetServerIndex("Camera_2"));
 
         SimulatedDevices.Unplug("Grabber_1");
         Assert.Equal(0, SapManager.GetServerIndex("Grabber_1"));

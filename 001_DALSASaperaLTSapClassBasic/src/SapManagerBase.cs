@@ -56,7 +56,7 @@ namespace DALSA.SaperaLT.SapClassBasic
         public enum DetectServerType
         {
             ///   <summary>Both DALSA frame grabber cards, and GigE cameras</summary>
-            All =                   1,            
+            All =                   0,            
             /// <summary>GigE cameras</summary>
             GenCP =                 1
         }
@@ -749,8 +749,6 @@ namespace DALSA.SaperaLT.SapClassBasic
         [return: MarshalAs(UnmanagedType.U1)]
         public static bool DetectAllServers(DetectServerType type)
         {
-            // DetectServerType.All and DetectServerType.GenCP share the value 1, so both pass the
-            // same integer to the native layer.
             int result = SapNetDll.SapManager_DetectAllServers((int)type);
             return ((result == SapNetDll.TRUE) ? true : false);
         }
