@@ -269,7 +269,7 @@ namespace DALSA.SaperaLT.SapClassBasic
                 // Keeps this object reachable until the native call returns, so a finalizer cannot
                 // clear m_Manager while the pointer is still in use.
                 GC.KeepAlive(this);
-                return ((result == SapNetDll.TRUE) ? true : false);
+                return result == SapNetDll.TRUE;
             }
         }
         /// <summary>
@@ -432,8 +432,7 @@ namespace DALSA.SaperaLT.SapClassBasic
         {
             // Static and process-wide; returns true only when the native result equals
             // SapNetDll.TRUE.
-            int result = SapNetDll.SapManager_Open();
-            return ((result == SapNetDll.TRUE) ? true : false);
+            return SapNetDll.SapManager_Open() == SapNetDll.TRUE;
         }
         /// <summary>
         /// Free resources and notify servers.
@@ -444,8 +443,7 @@ namespace DALSA.SaperaLT.SapClassBasic
         public static bool Close()
         {
             // Pairs with Open; any native result other than SapNetDll.TRUE is reported as false.
-            int result = SapNetDll.SapManager_Close();
-            return ((result == SapNetDll.TRUE) ? true : false);
+            return SapNetDll.SapManager_Close() == SapNetDll.TRUE;
         }
         /// <summary>
         /// Count the number of accessible resources on all known servers.
@@ -460,8 +458,7 @@ namespace DALSA.SaperaLT.SapClassBasic
         {
             // The native count is returned unchanged, so error values from the native layer pass
             // straight through to the caller.
-            int result = SapNetDll.SapManager_GetServerCount((int)resourceType);
-            return result;
+            return SapNetDll.SapManager_GetServerCount((int)resourceType);
         }
 
         /// <summary>
@@ -477,8 +474,7 @@ namespace DALSA.SaperaLT.SapClassBasic
         {
             // Unlike the overload that takes a resource type, this counts servers without
             // filtering by resource type.
-            int result = SapNetDll.SapManager_GetServerCount();
-            return result;
+            return SapNetDll.SapManager_GetServerCount();
         }
         /// <summary>
         /// Get the index of the server used by a specific device.
@@ -533,11 +529,11 @@ namespace DALSA.SaperaLT.SapClassBasic
         public static unsafe string GetServerName(int serverIndex, ResourceType resourceType)
         {
             // Thirty bytes hold at most 29 characters plus the terminating zero.
-            const uint ServerNameSize = 30; // Includes terminating zero.
+            const int ServerNameSize = 30; // Includes terminating zero.
 
             // Unmanaged memory is needed because the native call writes a zero-terminated string
             // into the buffer.
-            sbyte* local_serverName = (sbyte*)Marshal.AllocHGlobal((int)ServerNameSize);
+            sbyte* local_serverName = (sbyte*)Marshal.AllocHGlobal(ServerNameSize);
             // This overload passes no buffer size to the native call, unlike the two overloads
             // below.
             SapNetDll.SapManager_GetServerName(serverIndex, (int)resourceType, local_serverName);
@@ -563,13 +559,13 @@ namespace DALSA.SaperaLT.SapClassBasic
         {
             // Same 30-byte limit as the other GetServerName overloads: 29 characters plus the
             // terminating zero.
-            const uint ServerNameSize = 30; // Includes terminating zero.
+            const int ServerNameSize = 30; // Includes terminating zero.
 
             sbyte* native_deviceUserId = SapHelper.NativeString(deviceUserId);
-            sbyte* local_serverName = (sbyte*)Marshal.AllocHGlobal((int)ServerNameSize);
+            sbyte* local_serverName = (sbyte*)Marshal.AllocHGlobal(ServerNameSize);
             // The buffer size is passed so the native side knows how many bytes it may write,
             // terminating zero included.
-            SapNetDll.SapManager_GetServerName(native_deviceUserId, local_serverName, (int)ServerNameSize);
+            SapNetDll.SapManager_GetServerName(native_deviceUserId, local_serverName, ServerNameSize);
 
             // The name is copied before either unmanaged block is released.
             string serverName = SapHelper.ManagedString(local_serverName);
@@ -588,11 +584,11 @@ namespace DALSA.SaperaLT.SapClassBasic
         public static unsafe string GetServerName(int serverIndex)
         {
             // Thirty bytes, terminating zero included, as in the other overloads.
-            const uint ServerNameSize = 30; // Includes terminating zero.
+            const int ServerNameSize = 30; // Includes terminating zero.
 
-            sbyte* local_serverName = (sbyte*)Marshal.AllocHGlobal((int)ServerNameSize);
+            sbyte* local_serverName = (sbyte*)Marshal.AllocHGlobal(ServerNameSize);
             // The size is passed explicitly so the native side can limit what it writes.
-            SapNetDll.SapManager_GetServerName(serverIndex, local_serverName, (int)ServerNameSize);
+            SapNetDll.SapManager_GetServerName(serverIndex, local_serverName, ServerNameSize);
             string serverName = SapHelper.ManagedString(local_serverName);
             Marshal.FreeHGlobal((IntPtr)local_serverName);
             return serverName;
@@ -641,7 +637,7 @@ namespace DALSA.SaperaLT.SapClassBasic
             sbyte* native_serverName = SapHelper.NativeString(serverName);
             int result = SapNetDll.SapManager_IsServerAccessible(native_serverName);
             SapHelper.ReleaseNativeString(native_serverName);
-            return ((result == SapNetDll.TRUE) ? true : false);
+            return result == SapNetDll.TRUE;
         }
         /// <summary>
         /// Check if the specified server is accessible.
@@ -652,8 +648,7 @@ namespace DALSA.SaperaLT.SapClassBasic
         [return: MarshalAs(UnmanagedType.U1)]
         public static bool IsServerAccessible(int serverIndex)
         {
-            int result = SapNetDll.SapManager_IsServerAccessible(serverIndex);
-            return ((result == SapNetDll.TRUE) ? true : false);
+            return SapNetDll.SapManager_IsServerAccessible(serverIndex) == SapNetDll.TRUE;
         }
         /// <summary>
         /// Write a file to the server file system.
@@ -676,7 +671,7 @@ namespace DALSA.SaperaLT.SapClassBasic
             int result = SapNetDll.SapManager_WriteFile(native_serverName, native_localFilePath, deviceFileIndex);
             SapHelper.ReleaseNativeString(native_localFilePath);
             SapHelper.ReleaseNativeString(native_serverName);
-            return ((result == SapNetDll.TRUE) ? true : false);
+            return result == SapNetDll.TRUE;
         }
         /// <summary>
         /// Write a file to the server file system.
@@ -695,7 +690,7 @@ namespace DALSA.SaperaLT.SapClassBasic
             sbyte* native_localFilePath = SapHelper.NativeString(localFilePath);
             int result = SapNetDll.SapManager_WriteFile(serverIndex, native_localFilePath, deviceFileIndex);
             SapHelper.ReleaseNativeString(native_localFilePath);
-            return ((result == SapNetDll.TRUE) ? true : false);
+            return result == SapNetDll.TRUE;
         }
         /// <summary>
         /// Get the primary serial number of the specified server.
@@ -705,12 +700,10 @@ namespace DALSA.SaperaLT.SapClassBasic
         /// <exception cref="SapLibraryException">Returned when method does it because of some internal library error.</exception>
         public static unsafe string GetSerialNumber(string serverName)
         {
+            sbyte* native_serverName = SapHelper.NativeString(serverName);
             // Buffer of SerialNumberLength (20) bytes: up to 19 characters plus the terminating
             // zero.
-            const uint SerialNumberSize = SerialNumberLength; // Includes terminating zero.
-
-            sbyte* native_serverName = SapHelper.NativeString(serverName);
-            sbyte* local_serialNumber = (sbyte*)Marshal.AllocHGlobal((int)SerialNumberSize);
+            sbyte* local_serialNumber = (sbyte*)Marshal.AllocHGlobal(SerialNumberLength);
             // This call takes no buffer size, so the buffer size above is the only bound known on
             // the managed side.
             SapNetDll.SapManager_GetSerialNumber(native_serverName, local_serialNumber);
@@ -731,9 +724,7 @@ namespace DALSA.SaperaLT.SapClassBasic
         public static unsafe string GetSerialNumber(int serverIndex)
         {
             // Same 20-byte buffer as the name-based overload.
-            const uint SerialNumberSize = SerialNumberLength; // Includes terminating zero.
-
-            sbyte* local_serialNumber = (sbyte*)Marshal.AllocHGlobal((int)SerialNumberSize);
+            sbyte* local_serialNumber = (sbyte*)Marshal.AllocHGlobal(SerialNumberLength);
             // As in the name-based overload, no buffer size is passed to the native call.
             SapNetDll.SapManager_GetSerialNumber(serverIndex, local_serialNumber);
             string serialNumber = SapHelper.ManagedString(local_serialNumber);
@@ -749,8 +740,7 @@ namespace DALSA.SaperaLT.SapClassBasic
         [return: MarshalAs(UnmanagedType.U1)]
         public static bool DetectAllServers(DetectServerType type)
         {
-            int result = SapNetDll.SapManager_DetectAllServers((int)type);
-            return ((result == SapNetDll.TRUE) ? true : false);
+            return SapNetDll.SapManager_DetectAllServers((int)type) == SapNetDll.TRUE;
         }
         /// <summary>
         /// Set the COM index for the serial port on the specified server.
@@ -769,7 +759,7 @@ namespace DALSA.SaperaLT.SapClassBasic
 
             int result = SapNetDll.SapManager_SetSerialPortComIndex(native_serverName, serialIndex, comIndex);
             SapHelper.ReleaseNativeString(native_serverName);
-            return ((result == SapNetDll.TRUE) ? true : false);
+            return result == SapNetDll.TRUE;
         }
         /// <summary>
         /// Set the COM index for the serial port on the specified server.
@@ -782,8 +772,7 @@ namespace DALSA.SaperaLT.SapClassBasic
         [return: MarshalAs(UnmanagedType.U1)]
         public static bool SetSerialPortComIndex(int serverIndex, int serialIndex, int comIndex)
         {
-            int result = SapNetDll.SapManager_SetSerialPortComIndex(serverIndex, serialIndex, comIndex);
-            return ((result == SapNetDll.TRUE) ? true : false);
+            return SapNetDll.SapManager_SetSerialPortComIndex(serverIndex, serialIndex, comIndex) == SapNetDll.TRUE;
         }
 
         #region Get Resource Count/Name/Index...
@@ -811,8 +800,7 @@ namespace DALSA.SaperaLT.SapClassBasic
         /// <exception cref="SapLibraryException">Returned when method does it because of some internal library error.</exception>
         public static int GetResourceCount(int serverIndex, ResourceType resourceType)
         {
-            int result = SapNetDll.SapManager_GetResourceCount(serverIndex, (int)resourceType);
-            return result;
+            return SapNetDll.SapManager_GetResourceCount(serverIndex, (int)resourceType);
         }
         /// <summary>
         /// Get the name of the specified resource.
@@ -824,12 +812,10 @@ namespace DALSA.SaperaLT.SapClassBasic
         /// <exception cref="SapLibraryException">Returned when method does it because of some internal library error.</exception>
         public static unsafe string GetResourceName(string serverName, ResourceType resourceType, int resourceIndex)
         {
-            // ResourceNameLength (130) bytes, terminating zero included.
-            const uint ResourceNameSize = ResourceNameLength;
-
             sbyte* native_serverName = SapHelper.NativeString(serverName);
-            sbyte* local_resourceName = (sbyte*)Marshal.AllocHGlobal((int)ResourceNameSize);
-            // The value passed as the buffer size is the literal 64, not ResourceNameSize.
+            // ResourceNameLength (130) bytes, terminating zero included.
+            sbyte* local_resourceName = (sbyte*)Marshal.AllocHGlobal(ResourceNameLength);
+            // The value passed as the buffer size is the literal 64, not ResourceNameLength.
             SapNetDll.SapManager_GetResourceName(native_serverName, (int)resourceType, resourceIndex, local_resourceName, 64);
             // The name is copied into managed memory before the unmanaged buffer is freed.
             string resourceName = SapHelper.ManagedString(local_resourceName);
@@ -849,10 +835,8 @@ namespace DALSA.SaperaLT.SapClassBasic
         /// <exception cref="SapLibraryException">Returned when method does it because of some internal library error.</exception>
         public static unsafe string GetResourceName(int serverIndex, ResourceType resourceType, int resourceIndex)
         {
-            const uint ResourceNameSize = ResourceNameLength;
-
             // Same ResourceNameLength-sized buffer as the name-based overload.
-            sbyte* local_resourceName = (sbyte*)Marshal.AllocHGlobal((int)ResourceNameSize);
+            sbyte* local_resourceName = (sbyte*)Marshal.AllocHGlobal(ResourceNameLength);
             SapNetDll.SapManager_GetResourceName(serverIndex, (int)resourceType, resourceIndex, local_resourceName, 64);
             string resourceName = SapHelper.ManagedString(local_resourceName);
             Marshal.FreeHGlobal((IntPtr)local_resourceName);
@@ -915,7 +899,7 @@ namespace DALSA.SaperaLT.SapClassBasic
 
             int result = SapNetDll.SapManager_IsResourceAvailable(native_serverName, (int)resourceType, resourceIndex);
             SapHelper.ReleaseNativeString(native_serverName);
-            return ((result == SapNetDll.TRUE) ? true : false);
+            return result == SapNetDll.TRUE;
         }
         /// <summary>
         /// Check if the resource is accessible.
@@ -928,8 +912,7 @@ namespace DALSA.SaperaLT.SapClassBasic
         [return: MarshalAs(UnmanagedType.U1)]
         public static bool IsResourceAvailable(int serverIndex, ResourceType resourceType, int resourceIndex)
         {
-            int result = SapNetDll.SapManager_IsResourceAvailable(serverIndex, (int)resourceType, resourceIndex);
-            return ((result == SapNetDll.TRUE) ? true : false);
+            return SapNetDll.SapManager_IsResourceAvailable(serverIndex, (int)resourceType, resourceIndex) == SapNetDll.TRUE;
         }
         /// <summary>
         /// Check if a valid install of Sapera is detected.
@@ -949,8 +932,7 @@ namespace DALSA.SaperaLT.SapClassBasic
         public static bool IsSystemLocation()
         {
             // Any native result other than SapNetDll.TRUE is reported as false.
-            int result = SapNetDll.SapManager_IsSystemLocation();
-            return ((result == SapNetDll.TRUE) ? true : false);
+            return SapNetDll.SapManager_IsSystemLocation() == SapNetDll.TRUE;
         }
         /// <summary>
         /// Get the minimum number of bits per pixel for a pixel format.
@@ -962,8 +944,7 @@ namespace DALSA.SaperaLT.SapClassBasic
         {
             // The native result is passed through unchanged, so -1 for an unknown format reaches
             // the caller as -1.
-            int result = SapNetDll.SapManager_GetPixelDepthMin((int)format);
-            return result;
+            return SapNetDll.SapManager_GetPixelDepthMin((int)format);
         }
         /// <summary>
         /// Get the maximum number of bits per pixel for a pixel format.
@@ -973,8 +954,7 @@ namespace DALSA.SaperaLT.SapClassBasic
         /// <exception cref="SapLibraryException">Returned when method does it because of some internal library error.</exception>
         public static int GetPixelDepthMax(SapFormat format)
         {
-            int result = SapNetDll.SapManager_GetPixelDepthMax((int)format);
-            return result;
+            return SapNetDll.SapManager_GetPixelDepthMax((int)format);
         }
         /// <summary>
         /// Get the type of pixel format.
@@ -1030,7 +1010,7 @@ namespace DALSA.SaperaLT.SapClassBasic
             // the native side as a null pointer.
             int result = SapNetDll.SapManager_InternalCommand(native_serverName, (int)command, inData.ToPointer(), inDataSize, outData.ToPointer(), outDataSize);
             SapHelper.ReleaseNativeString(native_serverName);
-            return ((result == SapNetDll.TRUE) ? true : false);
+            return result == SapNetDll.TRUE;
         }
         /// <summary>
         /// Perform device-specific command on specified server.
@@ -1050,7 +1030,7 @@ namespace DALSA.SaperaLT.SapClassBasic
 
             int result = SapNetDll.SapManager_InternalCommand(native_serverName, command, inData.ToPointer(), inDataSize, outData.ToPointer(), outDataSize);
             SapHelper.ReleaseNativeString(native_serverName);
-            return ((result == SapNetDll.TRUE) ? true : false);
+            return result == SapNetDll.TRUE;
         }
         /// <summary>
         /// Perform device-specific command on specified server.
@@ -1068,8 +1048,7 @@ namespace DALSA.SaperaLT.SapClassBasic
         {
             // The uint command is cast to int as in the name-based overload, so the bit pattern is
             // kept unchanged.
-            int result = SapNetDll.SapManager_InternalCommand(serverIndex, (int)command, inData.ToPointer(), inDataSize, outData.ToPointer(), outDataSize);
-            return ((result == SapNetDll.TRUE) ? true : false);
+            return SapNetDll.SapManager_InternalCommand(serverIndex, (int)command, inData.ToPointer(), inDataSize, outData.ToPointer(), outDataSize) == SapNetDll.TRUE;
         }
         /// <summary>
         /// Perform device-specific command on specified server.
@@ -1085,8 +1064,7 @@ namespace DALSA.SaperaLT.SapClassBasic
         [return: MarshalAs(UnmanagedType.U1)]
         public static unsafe bool InternalCommand(int serverIndex, int command, System.IntPtr inData, int inDataSize, System.IntPtr outData, int outDataSize)
         {
-            int result = SapNetDll.SapManager_InternalCommand(serverIndex, command, inData.ToPointer(), inDataSize, outData.ToPointer(), outDataSize);
-            return ((result == SapNetDll.TRUE) ? true : false);
+            return SapNetDll.SapManager_InternalCommand(serverIndex, command, inData.ToPointer(), inDataSize, outData.ToPointer(), outDataSize) == SapNetDll.TRUE;
         }
         /// <summary>
         /// Perform device-specific command on specified server.
@@ -1108,7 +1086,7 @@ namespace DALSA.SaperaLT.SapClassBasic
 
             int result = SapNetDll.SapManager_ControlCommand(native_serverName, (int)command, inData.ToPointer(), inDataSize, outData.ToPointer(), outDataSize);
             SapHelper.ReleaseNativeString(native_serverName);
-            return ((result == SapNetDll.TRUE) ? true : false);
+            return result == SapNetDll.TRUE;
         }
         /// <summary>
         /// Perform device-specific command on specified server.
@@ -1128,7 +1106,7 @@ namespace DALSA.SaperaLT.SapClassBasic
 
             int result = SapNetDll.SapManager_ControlCommand(native_serverName, command, inData.ToPointer(), inDataSize, outData.ToPointer(), outDataSize);
             SapHelper.ReleaseNativeString(native_serverName);
-            return ((result == SapNetDll.TRUE) ? true : false);
+            return result == SapNetDll.TRUE;
         }
         /// <summary>
         /// Perform device-specific command on specified server.
@@ -1145,8 +1123,7 @@ namespace DALSA.SaperaLT.SapClassBasic
         public static unsafe bool ControlCommand(int serverIndex, uint command, IntPtr inData, int inDataSize, IntPtr outData, int outDataSize)
         {
             // Same uint-to-int bit reinterpretation as in the other uint overloads.
-            int result = SapNetDll.SapManager_ControlCommand(serverIndex, (int)command, inData.ToPointer(), inDataSize, outData.ToPointer(), outDataSize);
-            return ((result == SapNetDll.TRUE) ? true : false);
+            return SapNetDll.SapManager_ControlCommand(serverIndex, (int)command, inData.ToPointer(), inDataSize, outData.ToPointer(), outDataSize) == SapNetDll.TRUE;
         }
         /// <summary>
         /// Perform device-specific command on specified server.
@@ -1162,8 +1139,7 @@ namespace DALSA.SaperaLT.SapClassBasic
         [return: MarshalAs(UnmanagedType.U1)]
         public static unsafe bool ControlCommand(int serverIndex, int command, System.IntPtr inData, int inDataSize, System.IntPtr outData, int outDataSize)
         {
-            int result = SapNetDll.SapManager_ControlCommand(serverIndex, command, inData.ToPointer(), inDataSize, outData.ToPointer(), outDataSize);
-            return ((result == SapNetDll.TRUE) ? true : false);
+            return SapNetDll.SapManager_ControlCommand(serverIndex, command, inData.ToPointer(), inDataSize, outData.ToPointer(), outDataSize) == SapNetDll.TRUE;
         }
         #endregion Utility operations...
 
@@ -1267,7 +1243,7 @@ namespace DALSA.SaperaLT.SapClassBasic
             // The message is copied into managed memory here, so the event arguments do not depend
             // on the native callback data after this point.
             string message = SapHelper.ManagedString(SapNetDll.SapManCallbackInfo_GetErrorMessage(info));
-            SapStatus status = SapHelper.StatusCode((int)SapNetDll.SapManCallbackInfo_GetErrorValue(info));
+            SapStatus status = SapHelper.StatusCode(SapNetDll.SapManCallbackInfo_GetErrorValue(info));
 
             // Read at fire time, so a handler sees the context that was current when the error
             // occurred.
@@ -1287,7 +1263,7 @@ namespace DALSA.SaperaLT.SapClassBasic
         internal static unsafe void FireErrorException(SapManCallbackInfo* info)
         {
             string message = SapHelper.ManagedString(SapNetDll.SapManCallbackInfo_GetErrorMessage(info));
-            SapStatus status = SapHelper.StatusCode((int)SapNetDll.SapManCallbackInfo_GetErrorValue(info));
+            SapStatus status = SapHelper.StatusCode(SapNetDll.SapManCallbackInfo_GetErrorValue(info));
             throw new SapLibraryException(status, message);
         }
         /// <summary>
