@@ -1,6 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
-using System.ComponentModel.Design;
 
 namespace DALSA.SaperaLT.SapClassBasic
 {

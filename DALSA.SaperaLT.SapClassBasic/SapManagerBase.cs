@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
 
 namespace DALSA.SaperaLT.SapClassBasic
@@ -513,10 +512,10 @@ namespace DALSA.SaperaLT.SapClassBasic
         public static unsafe int GetServerIndex(string serverName)
         {
             // Same lifetime rule as the overload above: allocate, call, then release.
-            sbyte* local_serverName = SapHelper.NativeString(serverName);
+            sbyte* native_serverName = SapHelper.NativeString(serverName);
 
-            int result = SapNetDll.SapManager_GetServerIndex(local_serverName);
-            SapHelper.ReleaseNativeString(local_serverName);
+            int result = SapNetDll.SapManager_GetServerIndex(native_serverName);
+            SapHelper.ReleaseNativeString(native_serverName);
             return result;
         }
         /// <summary>
@@ -1154,50 +1153,50 @@ namespace DALSA.SaperaLT.SapClassBasic
         /// Copying the event to a local first means a handler removed on another thread cannot
         /// leave a null delegate between the check and the call.
         /// </summary>
-        protected static void raise_Error(object value0, SapErrorEventArgs value1)
+        protected static void raise_Error(object sender, SapErrorEventArgs args)
         {
             // Snapshot of the delegate; handlers added or removed after this line do not affect
             // this call.
             SapErrorHandler handler = Error;
             if (handler != null)
             {
-                handler(value0, value1);
+                handler(sender, args);
             }
         }
         /// <summary>
         /// Reset event delegate handler.
         /// </summary>
         public static event SapResetHandler EndReset;
-        protected static void raise_EndReset(object value0, SapResetEventArgs value1)
+        protected static void raise_EndReset(object sender, SapResetEventArgs args)
         {
             SapResetHandler handler = EndReset;
             if (handler != null)
             {
-                handler(value0, value1);
+                handler(sender, args);
             }
         }
         /// <summary>
         /// Server notify event delegate handler.
         /// </summary>
         public static event SapServerNotifyHandler ServerNotify;
-        protected static void raise_ServerNotify(object value0, SapServerNotifyEventArgs value1)
+        protected static void raise_ServerNotify(object sender, SapServerNotifyEventArgs args)
         {
             SapServerNotifyHandler handler = ServerNotify;
             if (handler != null)
             {
-                handler(value0, value1);
+                handler(sender, args);
             }
         }
         /// <summary>
         /// Server file notify event delegate handler.
         /// </summary>
         public static event SapServerFileNotifyHandler ServerFileNotify;
-        protected static void raise_ServerFileNotify(object value0, SapServerFileNotifyEventArgs value1)
+        protected static void raise_ServerFileNotify(object sender, SapServerFileNotifyEventArgs args)
         {
             SapServerFileNotifyHandler handler = ServerFileNotify;
             if (handler != null)
             {
-                handler(value0, value1);
+                handler(sender, args);
             }
         }
         #endregion Event Handlers
