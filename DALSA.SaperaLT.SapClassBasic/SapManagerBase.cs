@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using System.Runtime.ExceptionServices;
 
 namespace DALSA.SaperaLT.SapClassBasic
 {
@@ -248,7 +247,6 @@ namespace DALSA.SaperaLT.SapClassBasic
         
         public unsafe bool Initialized
         {
-            [return: MarshalAs(UnmanagedType.U1)]
             get
             {
                 // Copied to a local so the null check and the native call both use the same
@@ -426,7 +424,6 @@ namespace DALSA.SaperaLT.SapClassBasic
         /// </summary>
         /// <returns>true, if method succeeds</returns>
         /// <exception cref="SapLibraryException">Returned when method does it because of some internal library error.</exception>
-        [return: MarshalAs(UnmanagedType.U1)]
         public static bool Open()
         {
             // Static and process-wide; returns true only when the native result equals
@@ -438,7 +435,6 @@ namespace DALSA.SaperaLT.SapClassBasic
         /// </summary>
         /// <returns>true, if method succeeds</returns>
         /// <exception cref="SapLibraryException">Returned when method does it because of some internal library error.</exception>
-        [return: MarshalAs(UnmanagedType.U1)]
         public static bool Close()
         {
             // Pairs with Open; any native result other than SapNetDll.TRUE is reported as false.
@@ -628,7 +624,6 @@ namespace DALSA.SaperaLT.SapClassBasic
         /// <param name="serverName">The server name.</param>
         /// <returns>true, if the server is accessible, if the method succeeds.</returns>
         /// <exception cref="SapLibraryException">Returned when method does it because of some internal library error.</exception>
-        [return: MarshalAs(UnmanagedType.U1)]
         public static unsafe bool IsServerAccessible(string serverName)
         {
             // The name is released once the native call has returned; only an exact SapNetDll.TRUE
@@ -644,7 +639,6 @@ namespace DALSA.SaperaLT.SapClassBasic
         /// <param name="serverIndex">The server index.</param>
         /// <returns>true, if the server is accessible, if the method succeeds.</returns>
         /// <exception cref="SapLibraryException">Returned when method does it because of some internal library error.</exception>
-        [return: MarshalAs(UnmanagedType.U1)]
         public static bool IsServerAccessible(int serverIndex)
         {
             return SapNetDll.SapManager_IsServerAccessible(serverIndex) == SapNetDll.TRUE;
@@ -658,7 +652,6 @@ namespace DALSA.SaperaLT.SapClassBasic
         /// <param name="deviceFileIndex">Index of the file on the server.</param>
         /// <returns>true, if method succeeded, false otherwise.</returns>
         /// <exception cref="SapLibraryException">Returned when method does it because of some internal library error.</exception>
-        [return: MarshalAs(UnmanagedType.U1)]
         public static unsafe bool WriteFile(string serverName, string localFilePath, int deviceFileIndex)
         {
             // Two unmanaged strings are created here; both are released below, in reverse order of
@@ -681,7 +674,6 @@ namespace DALSA.SaperaLT.SapClassBasic
         /// <param name="deviceFileIndex">Index of the file on the server.</param>
         /// <returns>true, if method succeeded, false otherwise.</returns>
         /// <exception cref="SapLibraryException">Returned when method does it because of some internal library error.</exception>
-        [return: MarshalAs(UnmanagedType.U1)]
         public static unsafe bool WriteFile(int serverIndex, string localFilePath, int deviceFileIndex)
         {
             // Only the local path needs conversion, because this overload identifies the server by
@@ -736,7 +728,6 @@ namespace DALSA.SaperaLT.SapClassBasic
         /// <param name="type">The hardware target.</param>
         /// <returns>true, if method succeeds.</returns>
         /// <exception cref="SapLibraryException">Returned when method does it because of some internal library error.</exception>
-        [return: MarshalAs(UnmanagedType.U1)]
         public static bool DetectAllServers(DetectServerType type)
         {
             return SapNetDll.SapManager_DetectAllServers((int)type) == SapNetDll.TRUE;
@@ -749,7 +740,6 @@ namespace DALSA.SaperaLT.SapClassBasic
         /// <param name="comIndex">The COM port index (where COM1 = 1, COM2 = 2, etc...).</param>
         /// <returns>true, if method succeeds.</returns>
         /// <exception cref="SapLibraryException">Returned when method does it because of some internal library error.</exception>
-        [return: MarshalAs(UnmanagedType.U1)]
         public static unsafe bool SetSerialPortComIndex(string serverName, int serialIndex, int comIndex)
         {
             // The COM index counts from 1, where COM1 is 1, as stated in the parameter
@@ -768,7 +758,6 @@ namespace DALSA.SaperaLT.SapClassBasic
         /// <param name="comIndex">The COM port index (where COM1 = 1, COM2 = 2, etc...).</param>
         /// <returns>true, if method succeeds.</returns>
         /// <exception cref="SapLibraryException">Returned when method does it because of some internal library error.</exception>
-        [return: MarshalAs(UnmanagedType.U1)]
         public static bool SetSerialPortComIndex(int serverIndex, int serialIndex, int comIndex)
         {
             return SapNetDll.SapManager_SetSerialPortComIndex(serverIndex, serialIndex, comIndex) == SapNetDll.TRUE;
@@ -889,7 +878,6 @@ namespace DALSA.SaperaLT.SapClassBasic
         /// <param name="resourceIndex">The resource index.</param>
         /// <returns>true, if resource is accessible, false otherwise.</returns>
         /// <exception cref="SapLibraryException">Returned when method does it because of some internal library error.</exception>
-        [return: MarshalAs(UnmanagedType.U1)]
         public static unsafe bool IsResourceAvailable(string serverName, ResourceType resourceType, int resourceIndex)
         {
             // True only when the native result equals SapNetDll.TRUE; any other value is reported
@@ -908,7 +896,6 @@ namespace DALSA.SaperaLT.SapClassBasic
         /// <param name="resourceIndex">The resource index.</param>
         /// <returns>true, if resource is accessible, false otherwise.</returns>
         /// <exception cref="SapLibraryException">Returned when method does it because of some internal library error.</exception>
-        [return: MarshalAs(UnmanagedType.U1)]
         public static bool IsResourceAvailable(int serverIndex, ResourceType resourceType, int resourceIndex)
         {
             return SapNetDll.SapManager_IsResourceAvailable(serverIndex, (int)resourceType, resourceIndex) == SapNetDll.TRUE;
@@ -927,7 +914,6 @@ namespace DALSA.SaperaLT.SapClassBasic
         /// true, if valid Sapera installation detected, false otherwise.
         /// </returns>
         /// <exception cref="SapLibraryException">Returned when method does it because of some internal library error.</exception>
-        [return: MarshalAs(UnmanagedType.U1)]
         public static bool IsSystemLocation()
         {
             // Any native result other than SapNetDll.TRUE is reported as false.
@@ -998,7 +984,6 @@ namespace DALSA.SaperaLT.SapClassBasic
         /// <param name="outDataSize">Size of the output data.</param>
         /// <returns>true, if command succeeded, false otherwise.</returns>
         /// <exception cref="SapLibraryException">Returned when method does it because of some internal library error.</exception>
-        [return: MarshalAs(UnmanagedType.U1)]
         public static unsafe bool InternalCommand(string serverName, uint command, IntPtr inData, int inDataSize, IntPtr outData, int outDataSize)
         {
             // The server name is released after the command has returned.
@@ -1022,7 +1007,6 @@ namespace DALSA.SaperaLT.SapClassBasic
         /// <param name="outDataSize">Size of the output data.</param>
         /// <returns>true, if command succeeded, false otherwise.</returns>
         /// <exception cref="SapLibraryException">Returned when method does it because of some internal library error.</exception>
-        [return: MarshalAs(UnmanagedType.U1)]
         public static unsafe bool InternalCommand(string serverName, int command, System.IntPtr inData, int inDataSize, System.IntPtr outData, int outDataSize)
         {
             sbyte* native_serverName = SapHelper.NativeString(serverName);
@@ -1042,7 +1026,6 @@ namespace DALSA.SaperaLT.SapClassBasic
         /// <param name="outDataSize">Size of the output data.</param>
         /// <returns>true, if command succeeded, false otherwise.</returns>
         /// <exception cref="SapLibraryException">Returned when method does it because of some internal library error.</exception>
-        [return: MarshalAs(UnmanagedType.U1)]
         public static unsafe bool InternalCommand(int serverIndex, uint command, IntPtr inData, int inDataSize, IntPtr outData, int outDataSize)
         {
             // The uint command is cast to int as in the name-based overload, so the bit pattern is
@@ -1060,7 +1043,6 @@ namespace DALSA.SaperaLT.SapClassBasic
         /// <param name="outDataSize">Size of the output data.</param>
         /// <returns>true, if command succeeded, false otherwise.</returns>
         /// <exception cref="SapLibraryException">Returned when method does it because of some internal library error.</exception>
-        [return: MarshalAs(UnmanagedType.U1)]
         public static unsafe bool InternalCommand(int serverIndex, int command, System.IntPtr inData, int inDataSize, System.IntPtr outData, int outDataSize)
         {
             return SapNetDll.SapManager_InternalCommand(serverIndex, command, inData.ToPointer(), inDataSize, outData.ToPointer(), outDataSize) == SapNetDll.TRUE;
@@ -1076,7 +1058,6 @@ namespace DALSA.SaperaLT.SapClassBasic
         /// <param name="outDataSize">Size of the output data.</param>
         /// <returns>true, if command succeeded, false otherwise.</returns>
         /// <exception cref="SapLibraryException">Returned when method does it because of some internal library error.</exception>
-        [return: MarshalAs(UnmanagedType.U1)]
         public static unsafe bool ControlCommand(string serverName, uint command, IntPtr inData, int inDataSize, IntPtr outData, int outDataSize)
         {
             // Same conversion and lifetime rules as InternalCommand, but this calls the native
@@ -1098,7 +1079,6 @@ namespace DALSA.SaperaLT.SapClassBasic
         /// <param name="outDataSize">Size of the output data.</param>
         /// <returns>true, if command succeeded, false otherwise.</returns>
         /// <exception cref="SapLibraryException">Returned when method does it because of some internal library error.</exception>
-        [return: MarshalAs(UnmanagedType.U1)]
         public static unsafe bool ControlCommand(string serverName, int command, System.IntPtr inData, int inDataSize, System.IntPtr outData, int outDataSize)
         {
             sbyte* native_serverName = SapHelper.NativeString(serverName);
@@ -1118,7 +1098,6 @@ namespace DALSA.SaperaLT.SapClassBasic
         /// <param name="outDataSize">Size of the output data.</param>
         /// <returns>true, if command succeeded, false otherwise.</returns>
         /// <exception cref="SapLibraryException">Returned when method does it because of some internal library error.</exception>
-        [return: MarshalAs(UnmanagedType.U1)]
         public static unsafe bool ControlCommand(int serverIndex, uint command, IntPtr inData, int inDataSize, IntPtr outData, int outDataSize)
         {
             // Same uint-to-int bit reinterpretation as in the other uint overloads.
@@ -1135,7 +1114,6 @@ namespace DALSA.SaperaLT.SapClassBasic
         /// <param name="outDataSize">Size of the output data.</param>
         /// <returns>true, if command succeeded, false otherwise.</returns>
         /// <exception cref="SapLibraryException">Returned when method does it because of some internal library error.</exception>
-        [return: MarshalAs(UnmanagedType.U1)]
         public static unsafe bool ControlCommand(int serverIndex, int command, System.IntPtr inData, int inDataSize, System.IntPtr outData, int outDataSize)
         {
             return SapNetDll.SapManager_ControlCommand(serverIndex, command, inData.ToPointer(), inDataSize, outData.ToPointer(), outDataSize) == SapNetDll.TRUE;
@@ -1391,8 +1369,7 @@ namespace DALSA.SaperaLT.SapClassBasic
         /// IDisposable interface implementation.
         /// </summary>
         /// <param name="disposing"></param>
-        [HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        protected virtual void Dispose(bool disposing)
         {
             // True when called from Dispose() and false from a finalizer path; both branches only
             // clear m_Manager.
